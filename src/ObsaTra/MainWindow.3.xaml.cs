@@ -11,7 +11,6 @@ using System.Data.OleDb;
 using System.Data;
 using ExcelDataReader;
 using System.Net.Mail;
-using ObsaTra.StaticFiles;
 using System.Windows.Data;
 using UglyToad.PdfPig;
 using System.Diagnostics.CodeAnalysis;

@@ -12,7 +12,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
-using Microsoft.WindowsAPICodePack.Taskbar;
 
 using ObsaTra.Models;
 using ObsaTra.Properties;

@@ -29,7 +29,6 @@ namespace ObsaTra
         private bool list_dupes = true;
 
         public string CurrentFilePath = "";
-        private int ctrSno = 1;
         private int ctrFolder = 1;
         private ProgressDialog proDialog = new ProgressDialog();
         private List<ObsaTra.Models.FileIcons> lstFileIcons = new List<ObsaTra.Models.FileIcons>();

@@ -1,10 +1,8 @@
 using ExcelDataReader;
 using LINQtoCSV;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using ObsaTra.Dialogs;
 using ObsaTra.Models;
-using ObsaTra.Models.Update;
 using ObsaTra.Properties;
 using System;
 using System.Collections.Generic;
@@ -34,23 +32,16 @@ namespace ObsaTra
         private Regex regex;
         private ICollectionView FileView;
         private ICollectionView EmailView;
-        public string AutoSaveDir;
         private List<EmailDetail> EmailUniqueList { get; set; }
         private List<EmailDetail> EmailAllList { get; set; }
         private bool stopProcess = false;
         private bool overwrite_list = false;
 
-        private readonly Stopwatch Stop_Watch = new Stopwatch();
-        public string CurrentFilePath = "";
         private int ctrSno = 0;
         private int ctrAll = 0;
         private DispatcherTimer timer;
-        private ProgressDialog proDialog;
         private PauseOrCancelTokenSource cts = new PauseOrCancelTokenSource();
         private bool TaskCancellingOrPausing = false;
-        private List<FileIcons> lstFileIcons = new List<FileIcons>();
-        public static bool IsProcessing = false;
-        internal static bool OpenProDialog = false;
         private string ZipEntry = "";
         private int resetApp = 0;
         private bool auto_filter = false;
