@@ -82,7 +82,8 @@ namespace ObsaTra
                 {
                     foreach (FileDetail fd in FileList.ToList())
                     {
-                        await ct.PauseOrCancel();
+                        await ct.PauseIfRequested();
+                        ct.CancelIfRequested();
                         if (stopProcess)
                         {
                             break;
@@ -178,7 +179,8 @@ namespace ObsaTra
             {
                 foreach (ZipArchiveEntry entry in archive.Entries)
                 {
-                    await ct.PauseOrCancel();
+                    await ct.PauseIfRequested();
+                    ct.CancelIfRequested();
                     if (stopProcess)
                     {
                         break;
