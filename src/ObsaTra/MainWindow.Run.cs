@@ -59,7 +59,6 @@ namespace ObsaTra
             EmailAllList = EmailList;
             EmailHolder.Clear();
             ctrSno = 0;
-            ctrAll = 0;
             FilterApplied = false;
             lstEmailList.ItemsSource = EmailList;
             EmailView = CollectionViewSource.GetDefaultView(EmailList);

@@ -1,5 +1,4 @@
 using System;
-using System.Net.Mail;
 using System.Windows;
 using System.Windows.Input;
 using ObsaTra.Models;
@@ -45,30 +44,12 @@ namespace ObsaTra.Dialogs
             txtEmail.SelectionStart = txtEmail.Text.Length;
         }
 
-        bool IsValidEmail(string email)
-        {
-            try
-            {
-                if (email.Contains(".") && email.Contains("@"))
-                {
-                    var mailid = new MailAddress(email);
-                    return true;
-                }
-
-                return false;
-            }
-            catch
-            {
-                return false;
-            }
-        }
-
         private async void LoginBtn_Click(object sender, RoutedEventArgs e)
         {
             lblErrorEmail.Visibility = Visibility.Collapsed;
             lblErrorPass.Visibility = Visibility.Collapsed;
 
-            if (!IsValidEmail(txtEmail.Text))
+            if (!SignupDialog.IsValidEmail(txtEmail.Text))
             {
                 lblErrorEmail.Text = "Please enter valid email.";
                 lblErrorEmail.Visibility = Visibility.Visible;

@@ -58,7 +58,7 @@ namespace ObsaTra.Dialogs
             txtEmail.SelectionStart = txtEmail.Text.Length;
         }
 
-        bool IsValidEmail(string email)
+        internal static bool IsValidEmail(string email)
         {
             try
             {
