@@ -474,6 +474,8 @@ namespace ObsaTra
             System.Windows.Controls.Ribbon.RibbonMenuItem depp = (System.Windows.Controls.Ribbon.RibbonMenuItem)sender;
             // The clicked menu item's Name is passed to AddFilesFromFolder.
             AddFilesFromFolder(depp.Name);
+            // The split button's own Click would otherwise open a second folder picker.
+            e.Handled = true;
         }
         private void BtnAddFolder_Split(object sender, RoutedEventArgs e)
         {

@@ -378,8 +378,9 @@ namespace ObsaTra
         {
             FileList.Clear();
             // Status must equal "Completed." exactly, including the trailing period. The list is
-            // built from FilesHolder, so any extension filter is replaced, not narrowed.
-            FileList.AddRange(FilesHolder.Where(F => !F.Status.Equals("Completed.")).ToList());
+            // built from FilesHolder, so any extension filter is replaced, not narrowed; each
+            // FilePath is kept once, as in RestoreFileList.
+            FileList.AddRange(FilesHolder.GroupBy(x => x.FilePath).Select(x => x.First()).Where(F => !F.Status.Equals("Completed.")).ToList());
             lstFileList.ItemsSource = FileList;
             FileView = CollectionViewSource.GetDefaultView(FileList);
             FileView.Refresh();
@@ -390,7 +391,7 @@ namespace ObsaTra
         private void btnClearFilesUnfinished_Click(object sender, RoutedEventArgs e)
         {
             FileList.Clear();
-            FileList.AddRange(FilesHolder.Where(F => F.Status.Equals("Completed.")).ToList());
+            FileList.AddRange(FilesHolder.GroupBy(x => x.FilePath).Select(x => x.First()).Where(F => F.Status.Equals("Completed.")).ToList());
             lstFileList.ItemsSource = FileList;
             FileView = CollectionViewSource.GetDefaultView(FileList);
             FileView.Refresh();

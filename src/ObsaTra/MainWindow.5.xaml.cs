@@ -25,6 +25,8 @@ namespace ObsaTra
     {
         private void Hyperlink_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
         {
+            Process.Start(e.Uri.AbsoluteUri);
+            e.Handled = true;
         }
         private void btnUniqueItems_Click(object sender, RoutedEventArgs e)
         {
@@ -294,6 +296,15 @@ namespace ObsaTra
 
         private void ChkDefaultPhone_Click(object sender, RoutedEventArgs e)
         {
+            // Selects the extraction mode that the caption shows, as OptCustomPattern selects OptItem.
+            if (OptDefaultPattern.Content.ToString() == "Phone")
+            {
+                OptPhone.IsChecked = true;
+            }
+            else
+            {
+                OptEmail.IsChecked = true;
+            }
         }
 
         private void BtnStop_Click(object sender, RoutedEventArgs e)

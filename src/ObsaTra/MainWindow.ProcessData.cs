@@ -154,17 +154,19 @@ namespace ObsaTra
 
                     ctrPage++;
 
+                    // page.Text runs a page's lines together, so the words are joined with spaces,
+                    // and pages are separated as the other readers separate rows.
+                    string pageText = string.Join(" ", page.GetWords().Select(w => w.Text));
                     if (CurrentExtractCommand == "Email")
                     {
-                        if (page.Text.Contains("@"))
+                        if (pageText.Contains("@"))
                         {
-                            // Page texts are appended with no separator between them.
-                            firstRow += page.Text;
+                            firstRow += " , " + pageText;
                         }
                     }
                     else
                     {
-                        firstRow += page.Text;
+                        firstRow += " , " + pageText;
                     }
 
                     // The post-increment compares before adding, so the flush happens on the

@@ -66,6 +66,13 @@ namespace ObsaTra
             lblTotalEmails.Content = "0";
             lblUniqueEmail.Content = "0";
             lblDuplicateEmails.Content = "0";
+            // Every listed file starts again as a newly added one.
+            foreach (FileDetail fd in FileList)
+            {
+                fd.Count = "-";
+                fd.Status = "-";
+            }
+            FileView.Refresh();
             list_dupes = ChkListDuplicate.IsChecked.Value;
             SaveAllColumns = ChkSaveOnlyItems.IsChecked.Value;
             bool autoSave = ChkAutoSave.IsChecked == true;
@@ -114,7 +121,8 @@ namespace ObsaTra
             EmailHolder.Clear();
             EmailHolder.AddRange(EmailList);
             HideProgressBar();
-            if (autoSave)
+            // Only a registered copy saves, as SaveToCsv itself requires.
+            if (autoSave && Properties.Settings.Default.Registered)
             {
                 SaveToCsv(EmailList, saveFile);
                 AppsVariables.SavedFileName = saveFile;
@@ -170,10 +178,14 @@ namespace ObsaTra
 
         /// <summary>
         /// Reads each entry of the archive whose extension is not restricted, through a temp file
-        /// with the entry's extension; its items name the entry through ZipEntry.
+        /// with the entry's extension; its items name the entry through ZipEntry. An entry that
+        /// fails is named in the row's status and the entries after it are still read; the row
+        /// ends with the count of the whole archive.
         /// </summary>
         private async Task GetDataFromZip(string filePath, FileDetail fd, PauseOrCancelToken ct)
         {
+            int ctrFd = 0;
+            string currentStatus = "Completed.";
             using (ZipArchive archive = ZipFile.OpenRead(filePath))
             {
                 foreach (ZipArchiveEntry entry in archive.Entries)
@@ -193,17 +205,39 @@ namespace ObsaTra
                     }
 
                     string entryPath = AutoSaveDirTxt + "\\dorvivan_zip_temp" + extension;
-                    entry.ExtractToFile(entryPath, true);
                     ZipEntry = entry.FullName;
+                    // Each entry's reader counts from zero and sets the row's status.
+                    fd.Count = "0";
+                    fd.Status = "-";
                     try
                     {
+                        entry.ExtractToFile(entryPath, true);
                         await GetDataFromFile(entryPath, fd, ct);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        throw;
+                    }
+                    catch (Exception ex)
+                    {
+                        fd.Status = "Error : " + ex.Message;
                     }
                     finally
                     {
                         File.Delete(entryPath);
                     }
+                    ctrFd += Convert.ToInt32(fd.Count);
+                    if (fd.Status.StartsWith("Error : "))
+                    {
+                        currentStatus = "Error : " + entry.FullName + " : " + fd.Status.Substring("Error : ".Length);
+                    }
                 }
+            }
+
+            // A stopped run leaves the row with its last status, as the other readers do.
+            if (!stopProcess)
+            {
+                await UpdateList(currentStatus, ctrFd.ToString(), fd, ct, new List<string>());
             }
         }
 
@@ -218,6 +252,11 @@ namespace ObsaTra
                 grpFiles.IsEnabled = false;
                 grpDataList.IsEnabled = false;
                 grpSave.IsEnabled = false;
+                lstFileList.ContextMenu.IsEnabled = false;
+                lstEmailList.ContextMenu.IsEnabled = false;
+                BtnFilterTiny.IsEnabled = false;
+                BtnFilterTinyEmail.IsEnabled = false;
+                btnClearMultiFilter.IsEnabled = false;
                 btnStop.IsEnabled = true;
                 btnPauseResume.IsEnabled = true;
             });
@@ -231,6 +270,11 @@ namespace ObsaTra
                 grpFiles.IsEnabled = true;
                 grpDataList.IsEnabled = true;
                 grpSave.IsEnabled = true;
+                lstFileList.ContextMenu.IsEnabled = true;
+                lstEmailList.ContextMenu.IsEnabled = true;
+                BtnFilterTiny.IsEnabled = true;
+                BtnFilterTinyEmail.IsEnabled = true;
+                btnClearMultiFilter.IsEnabled = true;
                 btnStop.IsEnabled = false;
                 btnPauseResume.IsEnabled = false;
                 btnPauseResume.Label = "Pause";

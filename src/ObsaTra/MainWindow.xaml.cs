@@ -30,10 +30,10 @@ namespace ObsaTra
     public partial class MainWindow : Window
     {
         private Regex regex;
-        private ICollectionView FileView;
+        private ICollectionView FileView = System.Windows.Data.CollectionViewSource.GetDefaultView(FileList);
         private ICollectionView EmailView;
         private List<EmailDetail> EmailUniqueList { get; set; }
-        private List<EmailDetail> EmailAllList { get; set; }
+        private List<EmailDetail> EmailAllList { get; set; } = new List<EmailDetail>();
         private bool stopProcess = false;
         private bool overwrite_list = false;
 
@@ -333,9 +333,9 @@ namespace ObsaTra
             ContactDialog contact_ = new ContactDialog() { WindowStartupLocation = WindowStartupLocation.CenterOwner, Owner = Application.Current.MainWindow };
             // Only "Issue" and "Feature" are matched, case-sensitively. Any other value shows just
             // the enquiry tab.
-            if (feed.Equals("Issue")) { contact_.tabEnquiry.Visibility = Visibility.Collapsed;contact_.tabFeature.Visibility = Visibility.Collapsed; }
-            else if (feed.Equals("Feature")) { contact_.tabEnquiry.Visibility = Visibility.Collapsed; contact_.tabIssue.Visibility = Visibility.Collapsed; }
-            else { contact_.tabIssue.Visibility = Visibility.Collapsed; contact_.tabFeature.Visibility = Visibility.Collapsed;}
+            if (feed.Equals("Issue")) { contact_.tabEnquiry.Visibility = Visibility.Collapsed;contact_.tabFeature.Visibility = Visibility.Collapsed; contact_.tabIssue.IsSelected = true; }
+            else if (feed.Equals("Feature")) { contact_.tabEnquiry.Visibility = Visibility.Collapsed; contact_.tabIssue.Visibility = Visibility.Collapsed; contact_.tabFeature.IsSelected = true; }
+            else { contact_.tabIssue.Visibility = Visibility.Collapsed; contact_.tabFeature.Visibility = Visibility.Collapsed; contact_.tabEnquiry.IsSelected = true; }
             contact_.ShowDialog();
         }
 

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text;
 using CsvHelper;
 
 namespace LINQtoCSV
@@ -18,11 +19,11 @@ namespace LINQtoCSV
     {
         /// <summary>
         /// Writes one line per value, columns in the order of T's properties, after a header line
-        /// of their names; an existing file is replaced.
+        /// of their names, as UTF-8 with a byte-order mark; an existing file is replaced.
         /// </summary>
         public void Write<T>(IEnumerable<T> values, string fileName, CsvFileDescription fileDescription)
         {
-            using (var writer = new StreamWriter(fileName))
+            using (var writer = new StreamWriter(fileName, false, Encoding.UTF8))
             using (var csv = new CsvWriter(writer, CultureInfo.InvariantCulture))
             {
                 csv.WriteRecords(values);

@@ -1172,8 +1172,8 @@ namespace ObsaTra.Dialogs
 
         /// <summary>
         /// Appends the addresses where the first condition holds and EmailId.Contains(domain2)
-        /// equals not. The first condition comes from NameOperator by this method's own branch
-        /// order, which is not the order of the combo items.
+        /// equals not. The first condition comes from NameOperator in the order of the combo
+        /// items, as in FilterOne.
         /// </summary>
         private void FilterBothAndContains(string domain, int NameOperator, string domain2, bool not)
         {
@@ -1186,32 +1186,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) && E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) && E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) && E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) && E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) && E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) && E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) && E.EmailId.Contains(domain2) == not));
@@ -1259,32 +1259,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) && E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) && E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) && E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) && E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) && E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) && E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) && E.EmailId.Equals(domain2) == not));
@@ -1329,32 +1329,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) && E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) && E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) && E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) && E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) && E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) && E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) && E.EmailId.StartsWith(domain2) == not));
@@ -1396,32 +1396,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) && E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) && E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) && E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) && E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) && E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) && E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) && E.EmailId.EndsWith(domain2) == not));
@@ -1471,32 +1471,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) && E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) && E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) && E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) && E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) && E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) && E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) && E.EmailId.Length.Equals(domain2) == not));
@@ -1591,32 +1591,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) || E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) || E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) || E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) || E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) || E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) || E.EmailId.Contains(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) || E.EmailId.Contains(domain2) == not));
@@ -1662,32 +1662,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) || E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) || E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) || E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) || E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) || E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) || E.EmailId.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) || E.EmailId.Equals(domain2) == not));
@@ -1728,32 +1728,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) || E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) || E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) || E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) || E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) || E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) || E.EmailId.StartsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) || E.EmailId.StartsWith(domain2) == not));
@@ -1793,32 +1793,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) || E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) || E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) || E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) || E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) || E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) || E.EmailId.EndsWith(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) || E.EmailId.EndsWith(domain2) == not));
@@ -1865,32 +1865,32 @@ namespace ObsaTra.Dialogs
                 //contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Contains(domain) || E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(1))
+            else if (NameOperator.Equals(2))
             {
                 //equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.Equals(domain) || E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(2))
+            else if (NameOperator.Equals(3))
             {
                 //not equals to
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Equals(domain) || E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(3))
+            else if (NameOperator.Equals(4))
             {
                 //begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.StartsWith(domain) || E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(4))
+            else if (NameOperator.Equals(6))
             {
                 //ends with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => E.EmailId.EndsWith(domain) || E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(5))
+            else if (NameOperator.Equals(1))
             {
                 //not contains
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.Contains(domain) || E.EmailId.Length.Equals(domain2) == not));
             }
-            else if (NameOperator.Equals(6))
+            else if (NameOperator.Equals(5))
             {
                 //not begins with
                 MainWindow.EmailNumberFilter.AddRange(MainWindow.EmailList.Where(E => !E.EmailId.StartsWith(domain) || E.EmailId.Length.Equals(domain2) == not));
