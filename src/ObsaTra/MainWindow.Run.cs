@@ -246,40 +246,35 @@ namespace ObsaTra
         /// </summary>
         private void BtnStartOffStopOn()
         {
-            this.Dispatcher.Invoke(() =>
-            {
-                btnStart.IsEnabled = false;
-                grpFiles.IsEnabled = false;
-                grpDataList.IsEnabled = false;
-                grpSave.IsEnabled = false;
-                lstFileList.ContextMenu.IsEnabled = false;
-                lstEmailList.ContextMenu.IsEnabled = false;
-                BtnFilterTiny.IsEnabled = false;
-                BtnFilterTinyEmail.IsEnabled = false;
-                btnClearMultiFilter.IsEnabled = false;
-                btnStop.IsEnabled = true;
-                btnPauseResume.IsEnabled = true;
-            });
+            SetRunControls(true);
         }
 
         private void BtnStartOnStopOff()
         {
+            SetRunControls(false);
             this.Dispatcher.Invoke(() =>
             {
-                btnStart.IsEnabled = true;
-                grpFiles.IsEnabled = true;
-                grpDataList.IsEnabled = true;
-                grpSave.IsEnabled = true;
-                lstFileList.ContextMenu.IsEnabled = true;
-                lstEmailList.ContextMenu.IsEnabled = true;
-                BtnFilterTiny.IsEnabled = true;
-                BtnFilterTinyEmail.IsEnabled = true;
-                btnClearMultiFilter.IsEnabled = true;
-                btnStop.IsEnabled = false;
-                btnPauseResume.IsEnabled = false;
                 btnPauseResume.Label = "Pause";
                 btnPauseResume.BorderBrush = null;
                 btnPauseResume.Background = null;
+            });
+        }
+
+        private void SetRunControls(bool running)
+        {
+            this.Dispatcher.Invoke(() =>
+            {
+                btnStart.IsEnabled = !running;
+                grpFiles.IsEnabled = !running;
+                grpDataList.IsEnabled = !running;
+                grpSave.IsEnabled = !running;
+                lstFileList.ContextMenu.IsEnabled = !running;
+                lstEmailList.ContextMenu.IsEnabled = !running;
+                BtnFilterTiny.IsEnabled = !running;
+                BtnFilterTinyEmail.IsEnabled = !running;
+                btnClearMultiFilter.IsEnabled = !running;
+                btnStop.IsEnabled = running;
+                btnPauseResume.IsEnabled = running;
             });
         }
 
