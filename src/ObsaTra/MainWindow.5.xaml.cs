@@ -145,7 +145,14 @@ namespace ObsaTra
             string[] droppedFilePaths = e.Data.GetData(DataFormats.FileDrop) as string[];
             // Each drop replaces cts, so later Stop or Pause acts on the token of the latest drop.
             cts = new PauseOrCancelTokenSource();
-            await AddFilesManually(droppedFilePaths, cts.Token);
+            try
+            {
+                await AddFilesManually(droppedFilePaths, cts.Token);
+            }
+            catch (OperationCanceledException ex)
+            {
+                ex.ToString();
+            }
         }
 
         private void menuItemDelete_Click(object sender, RoutedEventArgs e)
