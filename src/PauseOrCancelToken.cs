@@ -22,12 +22,13 @@ public class PauseOrCancelToken
     public void CancelIfRequested() { ct.ThrowIfCancellationRequested(); }
 
     /// <summary>
-    /// Cancellation is checked before waiting, so a cancel issued during a pause is only seen once
-    /// the pause ends.
+    /// Cancellation is checked before and after waiting, so a cancel issued during a pause is seen
+    /// as soon as the pause ends.
     /// </summary>
     public async Task PauseOrCancel()
     {
         ct.ThrowIfCancellationRequested();
         await pt.WaitWhilePausedAsync();
+        ct.ThrowIfCancellationRequested();
     }
 }

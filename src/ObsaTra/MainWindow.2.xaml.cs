@@ -416,6 +416,9 @@ namespace ObsaTra
                     proDialog.pbStatus.Visibility = Visibility.Hidden;
                     HideProgressBar();
                     BtnStartOnStopOff();
+                    IsProcessing = false;
+                    stopProcess = false;
+                    TaskCancellingOrPausing = false;
 
                     if (FileList.Count.Equals(0))
                     {
@@ -428,10 +431,6 @@ namespace ObsaTra
                     BtnFilterTiny.Visibility = Visibility.Visible;
                     btnFilterMenu.IsEnabled = true;
                     mnuFilterMenu.IsEnabled = true;
-
-                    IsProcessing = false;
-                    stopProcess = false;
-                    TaskCancellingOrPausing = false;
 
                     // With auto-start on, scanning begins as soon as listing finishes.
                     if (auto_start)

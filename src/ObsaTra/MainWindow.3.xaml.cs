@@ -46,9 +46,9 @@ namespace ObsaTra
                 {
                     break;
                 }
-                // The test is on the full path, so if the chosen root itself has '$' in its path,
-                // none of its subfolders are visited.
-                if (!dir.FullName.Contains("$"))
+                // Folders whose own name has '$', such as $RECYCLE.BIN, are not visited; a '$'
+                // higher up the path, as in an administrative share, does not matter.
+                if (!dir.Name.Contains("$"))
                 {
                     try
                     {
@@ -122,7 +122,11 @@ namespace ObsaTra
             if (cb.Contains("Native"))
             {
                 search_option = SearchOption.TopDirectoryOnly;
-                await FetchFilesFromDirectory(search_option, dialog.FileName, cts.Token);
+                try
+                {
+                    await FetchFilesFromDirectory(search_option, dialog.FileName, cts.Token);
+                }
+                catch (OperationCanceledException oe) { oe.ToString(); }
             }
             else
             {
@@ -184,63 +188,62 @@ namespace ObsaTra
                     switch (Properties.Settings.Default.InitialFileTypes)
                     {
                         case 0:
-                            // EndsWith is case-sensitive here, so a file with an upper-case
-                            // extension such as .PDF is not listed. Only case 9's restricted-list
-                            // check lowercases both sides.
+                            // Each case lowercases the path first, so a file with an upper-case
+                            // extension such as .PDF is listed too.
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".doc")
-                                            || s.EndsWith(".dot")
-                                            || s.EndsWith(".dotm")
-                                            || s.EndsWith(".docm")
-                                            || s.EndsWith(".pdf")
-                                            || s.EndsWith(".docx")
-                                            || s.EndsWith(".rtf")
-                                            || s.EndsWith(".txt")
-                                            || s.EndsWith(".csv")
-                                            || s.EndsWith(".log")
-                                            || s.EndsWith(".sql")
-                                            || s.EndsWith(".xml")
-                                            || s.EndsWith(".htm")
-                                            || s.EndsWith(".html"));
+                                            .Where(s => s.ToLower().EndsWith(".doc")
+                                            || s.ToLower().EndsWith(".dot")
+                                            || s.ToLower().EndsWith(".dotm")
+                                            || s.ToLower().EndsWith(".docm")
+                                            || s.ToLower().EndsWith(".pdf")
+                                            || s.ToLower().EndsWith(".docx")
+                                            || s.ToLower().EndsWith(".rtf")
+                                            || s.ToLower().EndsWith(".txt")
+                                            || s.ToLower().EndsWith(".csv")
+                                            || s.ToLower().EndsWith(".log")
+                                            || s.ToLower().EndsWith(".sql")
+                                            || s.ToLower().EndsWith(".xml")
+                                            || s.ToLower().EndsWith(".htm")
+                                            || s.ToLower().EndsWith(".html"));
                             break;
                         case 1:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".dotm")
-                                            || s.EndsWith(".docm")
-                                            || s.EndsWith(".docx"));
+                                            .Where(s => s.ToLower().EndsWith(".dotm")
+                                            || s.ToLower().EndsWith(".docm")
+                                            || s.ToLower().EndsWith(".docx"));
                             break;
                         case 2:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".doc")
-                                            || s.EndsWith(".dot"));
+                                            .Where(s => s.ToLower().EndsWith(".doc")
+                                            || s.ToLower().EndsWith(".dot"));
                             break;
                         case 3:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".rtf"));
+                                            .Where(s => s.ToLower().EndsWith(".rtf"));
                             break;
                         case 4:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".csv"));
+                                            .Where(s => s.ToLower().EndsWith(".csv"));
                             break;
                         case 5:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".txt"));
+                                            .Where(s => s.ToLower().EndsWith(".txt"));
                             break;
                         case 6:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".pdf"));
+                                            .Where(s => s.ToLower().EndsWith(".pdf"));
                             break;
                         case 7:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".xlsx")
-                                            || s.EndsWith(".xlsm")
-                                            || s.EndsWith(".xlsb")
-                                            || s.EndsWith(".xltx"));
+                                            .Where(s => s.ToLower().EndsWith(".xlsx")
+                                            || s.ToLower().EndsWith(".xlsm")
+                                            || s.ToLower().EndsWith(".xlsb")
+                                            || s.ToLower().EndsWith(".xltx"));
                             break;
                         case 8:
                             files = Directory.EnumerateFiles(ext, "*.*", so)
-                                            .Where(s => s.EndsWith(".xls")
-                                            || s.EndsWith(".xlt"));
+                                            .Where(s => s.ToLower().EndsWith(".xls")
+                                            || s.ToLower().EndsWith(".xlt"));
                             break;
                         case 9:
                             files = Directory.EnumerateFiles(ext, "*.*", so);
@@ -283,7 +286,7 @@ namespace ObsaTra
                     FileView = CollectionViewSource.GetDefaultView(FileList);
                     FileView.Refresh();
 
-                    FilesHolder.AddRange(FileList); //updates global HOLDER
+                    FilesHolder.AddRange(FileList.Except(FilesHolder).ToList()); //updates global HOLDER with the files it lacks
 
                     lblStatusInPb.Text = "Loading files from folder...";
                     UpdateProgress("Loading files from folder...", "Please wait...", false);

@@ -28,14 +28,14 @@ namespace ObsaTra
     public partial class MainWindow : Window
     {
         /// <summary>
-        /// Writes nothing when the app is not registered. Exceptions from building or writing the
-        /// workbook stop here and never reach the caller.
+        /// Writes nothing and returns false when the app is not registered. An error from building
+        /// or writing the workbook is shown here, and false is returned.
         /// </summary>
-        private void SaveToXLS(List<EmailDetail> lst, string filePath)
+        private bool SaveToXLS(List<EmailDetail> lst, string filePath)
         {
             try
             {
-                if (!Settings.Default.Registered) { return; }
+                if (!Settings.Default.Registered) { return false; }
 
                 // Checking ChkSaveOnlyItems sets SaveAllColumns to true and picks the multi-column
                 // layouts below. Unchecked, only the Data column is written.
@@ -74,18 +74,22 @@ namespace ObsaTra
                     }
                 }                
             }
-            catch { }
+            catch (Exception ex)
+            {
+                return SaveFailed(ex);
+            }
+            return true;
         }
 
         /// <summary>
-        /// Writes nothing when the app is not registered. Exceptions from LINQtoCSV are caught here
-        /// and are not passed on to the caller.
+        /// Writes nothing and returns false when the app is not registered. An error from LINQtoCSV
+        /// or from writing the file is shown here, and false is returned.
         /// </summary>
-        private void SaveToCsv(List<EmailDetail> lst, string filePath)
+        private bool SaveToCsv(List<EmailDetail> lst, string filePath)
         {
             try
             {
-                if (!Settings.Default.Registered) { return; }
+                if (!Settings.Default.Registered) { return false; }
 
                 // A default description is used, so separator and header settings are the
                 // library's defaults. The header names come from the anonymous type's property
@@ -124,7 +128,23 @@ namespace ObsaTra
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                return SaveFailed(ex);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Hides the progress overlay before the error opens, as the callers do before their
+        /// alert, so the two are never on screen together.
+        /// </summary>
+        private bool SaveFailed(Exception ex)
+        {
+            OpenProDialog = false;
+            proDialog.Visibility = Visibility.Hidden;
+            Fun.Alert("Saving Result ...", "Data could not be saved. " + ex.Message, "OK").ShowDialog();
+            return false;
         }
 
         private void BtnSaveTxt_Click(object sender, RoutedEventArgs e)
@@ -155,7 +175,7 @@ namespace ObsaTra
                 string filePath = dialog.FileName;
                 // The .txt file goes through the same CSV writer as SaveCsvNow, so it holds the
                 // same rows and columns as the .csv export.
-                SaveToCsv(EmailList, filePath);
+                if (!SaveToCsv(EmailList, filePath)) { return; }
 
                 AppsVariables.SavedFileName = filePath;
 
@@ -185,7 +205,7 @@ namespace ObsaTra
                 UpdateProgress("Saving data list...", "Please wait...", false);
 
                 string filePath = dialog.FileName;
-                SaveToCsv(EmailList, filePath);
+                if (!SaveToCsv(EmailList, filePath)) { return; }
 
                 AppsVariables.SavedFileName = filePath;
 
@@ -232,7 +252,7 @@ namespace ObsaTra
                 UpdateProgress("Saving data list...", "Please wait...", false);
 
                 string filePath = dialog.FileName;
-                SaveToXLS(EmailList, filePath);
+                if (!SaveToXLS(EmailList, filePath)) { return; }
 
                 AppsVariables.SavedFileName = filePath;
 
@@ -448,6 +468,8 @@ namespace ObsaTra
                 mnuFilterClear.IsEnabled = true;
                 // Paired with BtnStartOnStopOff at the end of the background work.
                 BtnStartOffStopOn();
+                // The filters work on this copy; the bound EmailList changes only on the UI thread.
+                var lfiltered = EmailList.ToList();
 
                 Task.Factory.StartNew(() =>
                 {
@@ -468,12 +490,12 @@ namespace ObsaTra
 
                             if (d.Checked)
                             {
-                                ltemp.AddRange(EmailList.Where(X => X.Domain.Equals(d.Domain)));
+                                ltemp.AddRange(lfiltered.Where(X => X.Domain.Equals(d.Domain)));
                             }
                         }
 
-                        EmailList.Clear();
-                        EmailList.AddRange(ltemp);
+                        lfiltered.Clear();
+                        lfiltered.AddRange(ltemp);
                     }
                     if (AppsVariables.filterUser)
                     {
@@ -485,25 +507,26 @@ namespace ObsaTra
 
                             if (u.Checked)
                             {
-                                ltemp.AddRange(EmailList.Where(X => X.User.Equals(u.User)));
+                                ltemp.AddRange(lfiltered.Where(X => X.User.Equals(u.User)));
                             }
                         }
 
-                        EmailList.Clear();
-                        EmailList.AddRange(ltemp);
+                        lfiltered.Clear();
+                        lfiltered.AddRange(ltemp);
                     }
-                    // The content filter replaces EmailList with EmailNumberFilter as a whole,
+                    // The content filter replaces the list with EmailNumberFilter as a whole,
                     // dropping the domain and user results above.
                     if (AppsVariables.filterContent)
                     {
-                        EmailList.Clear();
-                        EmailList.AddRange(EmailNumberFilter);
+                        lfiltered.Clear();
+                        lfiltered.AddRange(EmailNumberFilter);
                     }
 
-                    // ItemsSource and the view are reassigned on the UI thread after the list was
-                    // changed on the worker thread.
+                    // EmailList, ItemsSource and the view are changed together on the UI thread.
                     this.Dispatcher.Invoke(() =>
                     {
+                        EmailList.Clear();
+                        EmailList.AddRange(lfiltered);
                         lstEmailList.ItemsSource = EmailList;
                         EmailView = CollectionViewSource.GetDefaultView(EmailList);
                         EmailView.Refresh();

@@ -31,8 +31,7 @@ namespace ObsaTra
                     int countSheets = result.Count;
                     int ctrSheet = 0;
                     string currentStatus = "Searching...";
-                    // A stop request is checked before ctrSheet is incremented, so a stopped run
-                    // never reaches the last sheet and never reports "Completed.".
+                    // A stopped run never reports "Completed.", whichever sheet it stopped in.
                     foreach (System.Data.DataTable table in result)
                     {
                         if (stopProcess)
@@ -99,9 +98,9 @@ namespace ObsaTra
                         // no rows.
                         if (!string.IsNullOrEmpty(firstRow))
                         {
-                            // Only the last sheet's flush reports "Completed.", and every earlier
-                            // one reports "Searching...".
-                            if (ctrSheet == countSheets)
+                            // Only the last sheet's flush reports "Completed.", unless its rows were
+                            // stopped part way, and every earlier one reports "Searching...".
+                            if (ctrSheet == countSheets && !stopProcess)
                             {
                                 currentStatus = "Completed.";
                             }
@@ -344,8 +343,15 @@ namespace ObsaTra
             }
             else
             {
-                // Exceptions from this Open are not caught here.
-                doc = app.Documents.Open(filepath, false, true);
+                // A failure is reported as a failed passcode is, below, and Word is still quit.
+                try
+                {
+                    doc = app.Documents.Open(filepath, false, true);
+                }
+                catch (Exception ex)
+                {
+                    msg = ex.Message.ToString();
+                }
             }
 
             try
@@ -378,11 +384,11 @@ namespace ObsaTra
                     doc.Close(ref miss, ref miss, ref miss);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(doc);
                     doc = null;
-
-                    // close word application
-                    app.Quit(false, Type.Missing, Type.Missing);
-                    app = null;
                 }
+
+                // close word application, also when no document opened
+                app.Quit(false, Type.Missing, Type.Missing);
+                app = null;
 
                 // Collects leftover COM wrappers so Word's references are released.
                 GC.Collect();

@@ -122,9 +122,8 @@ namespace ObsaTra
             EmailHolder.AddRange(EmailList);
             HideProgressBar();
             // Only a registered copy saves, as SaveToCsv itself requires.
-            if (autoSave && Properties.Settings.Default.Registered)
+            if (autoSave && Properties.Settings.Default.Registered && SaveToCsv(EmailList, saveFile))
             {
-                SaveToCsv(EmailList, saveFile);
                 AppsVariables.SavedFileName = saveFile;
                 OpenProDialog = true;
                 UpdateProgress("Data list is saved to " + saveFile, "Saved", true);

@@ -507,10 +507,10 @@ namespace ObsaTra
                 stopProcess = false;
                 // Start Stopwatch.
                 Stop_Watch.Restart();
-                // A new timer and Tick handler are created on every call. Each one updates the
-                // elapsed time and memory label once per second.
+                // The last run's timer is stopped, then a new timer and Tick handler are created.
+                // It updates the elapsed time and memory label once per second.
+                timer?.Stop();
                 timer = new DispatcherTimer { Interval = new TimeSpan(0, 0, 1) };
-                timer.Stop();
                 timer.Tick += new EventHandler(Timer_Tick);
                 timer.Start();
                 Stop_Watch.Start();

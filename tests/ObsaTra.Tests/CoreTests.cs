@@ -99,6 +99,18 @@ namespace ObsaTra.Tests
             }
         }
 
+        /// <summary>
+        /// Signup and sign-in keep the password in the settings file; it is stored protected.
+        /// </summary>
+        [Fact]
+        public void PasswordIsNotStoredAsPlainText()
+        {
+            Settings.Default.Password = "Secret#Pass1";
+
+            Assert.DoesNotContain("Secret", (string)Settings.Default["Password"]);
+            Assert.Equal("Secret#Pass1", Settings.Default.Password);
+        }
+
         private static string FindSourceFolder()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);

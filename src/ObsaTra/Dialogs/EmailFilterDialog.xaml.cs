@@ -68,7 +68,7 @@ namespace ObsaTra.Dialogs
 
             #region Filter Domain
             // Both count boxes only accept typed text that the numeric pattern in onlyNumeric lets
-            // through, so Convert.ToInt32 in btnCompileFilter_Click normally receives digits.
+            // through; pasted text can still get in, and btnCompileFilter_Click reads it as 0.
             txtValue1.PreviewTextInput += new TextCompositionEventHandler(onlyNumeric);
             txtValue2.PreviewTextInput += new TextCompositionEventHandler(onlyNumeric);
             // Setting SelectedIndex to a different value raises the matching SelectionChanged
@@ -123,7 +123,7 @@ namespace ObsaTra.Dialogs
 
             // Raising Click runs the compile handlers with the restored settings, which rebuilds
             // UserFilter and DomainFilter and rebinds both lists. An empty value box at this point
-            // makes Convert.ToInt32 throw a FormatException.
+            // counts as 0.
             btnCompileFilterUser.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
             btnCompileFilter.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
             // When a filter is active the clear buttons, hidden in the XAML, are shown, and both
@@ -443,24 +443,26 @@ namespace ObsaTra.Dialogs
 
         /// <summary>
         /// Reads the visible inputs and runs one domain filter; index 0 of cmbFilter means count,
-        /// any other index means name. Convert.ToInt32 throws a FormatException on an empty or
-        /// non-integer box and an OverflowException on a number beyond the int range.
+        /// any other index means name. An empty or non-integer count box, or a number beyond the
+        /// int range, counts as 0.
         /// </summary>
         private void btnCompileFilter_Click(object sender, RoutedEventArgs e)
         {
 
             if (cmbFilter.SelectedIndex.Equals(0)) // count
             {
+                int.TryParse(txtValue1.Text, out int value1);
+                int.TryParse(txtValue2.Text, out int value2);
                 // Only Between (index 6) reads the second box; every other count operator passes 0
                 // for CountTo, which FilterDomainCount ignores.
                 if (!cmbCount.SelectedIndex.Equals(6))
                 {
-                    FilterDomainCount(Convert.ToInt32(txtValue1.Text), cmbCount.SelectedIndex,0);
+                    FilterDomainCount(value1, cmbCount.SelectedIndex,0);
 
                 }
                 else
                 {
-                    FilterDomainCount(Convert.ToInt32(txtValue1.Text), cmbCount.SelectedIndex, Convert.ToInt32(txtValue2.Text));
+                    FilterDomainCount(value1, cmbCount.SelectedIndex, value2);
                 }
 
             }
@@ -717,24 +719,25 @@ namespace ObsaTra.Dialogs
 
         /// <summary>
         /// Runs the user filter from the visible inputs; it is also raised from Window_Loaded to
-        /// replay the saved settings. Empty or non-integer count text makes Convert.ToInt32 throw a
-        /// FormatException.
+        /// replay the saved settings. Empty or non-integer count text counts as 0.
         /// </summary>
         private void btnCompileFilterUser_Click(object sender, RoutedEventArgs e)
         {
 
             if (cmbFilterUser.SelectedIndex.Equals(0)) // count
             {
+                int.TryParse(txtValueUser1.Text, out int value1);
+                int.TryParse(txtValueUser2.Text, out int value2);
                 // Only Between reads the second box; the other operators pass 0, which
                 // FilterUserCount ignores.
                 if (!cmbCountUser.SelectedIndex.Equals(6)) // count
                 {
-                    FilterUserCount(Convert.ToInt32(txtValueUser1.Text), cmbCountUser.SelectedIndex, 0);
+                    FilterUserCount(value1, cmbCountUser.SelectedIndex, 0);
 
                 }
                 else
                 {
-                    FilterUserCount(Convert.ToInt32(txtValueUser1.Text), cmbCountUser.SelectedIndex, Convert.ToInt32(txtValueUser2.Text));
+                    FilterUserCount(value1, cmbCountUser.SelectedIndex, value2);
                 }
             }
             else if (cmbFilterUser.SelectedIndex.Equals(1)) //name
@@ -865,8 +868,8 @@ namespace ObsaTra.Dialogs
 
         /// <summary>
         /// Closes a dialog opened with ShowDialog through DialogResult, marks no filter as applied
-        /// and switches the user filter flag off. The saved values it resets are the domain tab's
-        /// settings.
+        /// and switches the user filter flag off. It resets the user tab's saved values to their
+        /// defaults.
         /// </summary>
         private void btnClearFilterUser_Click(object sender, RoutedEventArgs e)
         {
@@ -875,13 +878,13 @@ namespace ObsaTra.Dialogs
             DialogResult = true;
             MainWindow.FilterApplied = false;
             AppsVariables.filterUser = false;
-            AppsVariables.defFilter = 0;
-            AppsVariables.defCount = 7;
+            AppsVariables.defFilterUser = 0;
+            AppsVariables.defCountUser = 7;
 
-            AppsVariables.defName = 0;
-            AppsVariables.strName = "";
-            AppsVariables.strValue1 = "25";
-            AppsVariables.strValue2 = "";
+            AppsVariables.defNameUser = 0;
+            AppsVariables.strNameUser = "";
+            AppsVariables.strValueUser1 = "25";
+            AppsVariables.strValueUser2 = "";
         }
 
         private void btnApplyFilterUser_Click(object sender, RoutedEventArgs e)
@@ -1036,12 +1039,12 @@ namespace ObsaTra.Dialogs
         }
 
         /// <summary>
-        /// Tests the whole string with the same pattern onlyNumeric uses on typed text; "12"
-        /// passes, while "" fails because at least one digit is required.
+        /// Tests that the whole string is a whole number for a length; "12" passes, while "", "1.5"
+        /// and "1x5" fail.
         /// </summary>
         private bool IsNumeric(string value)
         {
-            Regex myRegex = new Regex("^([0-9]+(.[0-9]+)?)$");
+            Regex myRegex = new Regex("^[0-9]+$");
             return myRegex.IsMatch(value);
         }
 

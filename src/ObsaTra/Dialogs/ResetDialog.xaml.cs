@@ -175,9 +175,9 @@ namespace ObsaTra.Dialogs
                 lblErrorPass.Visibility = Visibility.Visible;
                 return;
             }
-            // MaxLength is 6 and only digits can be typed, so passing this check means exactly six
-            // digits.
-            if (txtOtp.Text.Length < 6)
+            // MaxLength is 6 and only digits can be typed, but a space or pasted text gets in, so
+            // the code must also parse as a number.
+            if (txtOtp.Text.Length < 6 || !int.TryParse(txtOtp.Text, out _))
             {
                 lblErrorOtp.Text = "Please enter OTP correctly.";
                 lblErrorOtp.Visibility = Visibility.Visible;

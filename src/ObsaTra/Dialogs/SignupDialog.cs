@@ -217,7 +217,7 @@ namespace ObsaTra.Dialogs
                 return;
             }
 
-            if (txtOtp.Text.Length < 6)
+            if (txtOtp.Text.Length < 6 || !int.TryParse(txtOtp.Text, out _))
             {
                 lblErrorOtp.Text = "Please enter OTP Code correctly.";
                 lblErrorOtp.Visibility = Visibility.Visible;

@@ -170,7 +170,7 @@ namespace ObsaTra.Dialogs
 
         private bool IsNumeric(string value)
         {
-            return new System.Text.RegularExpressions.Regex(@"^([0-9]+(.[0-9]+)?)$").IsMatch(value);
+            return new System.Text.RegularExpressions.Regex(@"^[0-9]+$").IsMatch(value);
         }
 
         /// <summary>
@@ -216,9 +216,8 @@ namespace ObsaTra.Dialogs
             }
             else if (NameOperator.Equals(7))//Number length equal to length
             {
-                // If Convert.ToInt32 throws, the length stays at 10. Text that passes IsNumeric
-                // but is not a whole number, such as "1.5", or that is beyond Int32 range, such as
-                // "99999999999", ends up here.
+                // If Convert.ToInt32 throws, the length stays at 10. Digits that pass IsNumeric
+                // but are beyond Int32 range, such as "99999999999", end up here.
                 int len = 10;
                 try
                 {
@@ -1013,12 +1012,12 @@ namespace ObsaTra.Dialogs
             this.DialogResult = true;
             MainWindow.FilterApplied = false;
 
-            AppsVariables.defFilter = 0;
-            AppsVariables.defCount = 7;
-            AppsVariables.defName = 0;
-            AppsVariables.strName = "";
-            AppsVariables.strValue1 = "25";
-            AppsVariables.strValue2 = "";
+            AppsVariables.defFilterNumber1 = 0;
+            AppsVariables.defFilterNumber2 = 0;
+            AppsVariables.defFilterOepratorAnd = true;
+            AppsVariables.strValueNumber1 = "(";
+            AppsVariables.strValueNumber2 = "";
+            AppsVariables.filterContent = false;
         }
     }
 }

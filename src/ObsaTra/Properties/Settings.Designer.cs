@@ -207,10 +207,17 @@ namespace ObsaTra.Properties {
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string Password {
             get {
-                return ((string)(this["Password"]));
+                // Kept protected for the current Windows user; a value saved as plain text before
+                // is read as it is.
+                try {
+                    return global::System.Text.Encoding.UTF8.GetString(global::System.Security.Cryptography.ProtectedData.Unprotect(global::System.Convert.FromBase64String((string)(this["Password"])), null, global::System.Security.Cryptography.DataProtectionScope.CurrentUser));
+                }
+                catch (global::System.Exception) {
+                    return ((string)(this["Password"]));
+                }
             }
             set {
-                this["Password"] = value;
+                this["Password"] = global::System.Convert.ToBase64String(global::System.Security.Cryptography.ProtectedData.Protect(global::System.Text.Encoding.UTF8.GetBytes(value), null, global::System.Security.Cryptography.DataProtectionScope.CurrentUser));
             }
         }
         
