@@ -121,8 +121,8 @@ namespace ObsaTra
             EmailHolder.Clear();
             EmailHolder.AddRange(EmailList);
             HideProgressBar();
-            // Only a registered copy saves, as SaveToCsv itself requires.
-            if (autoSave && Properties.Settings.Default.Registered && SaveToCsv(EmailList, saveFile))
+            // SaveToCsv returns false, writing nothing, for an unregistered copy or a failed save.
+            if (autoSave && SaveToCsv(EmailList, saveFile))
             {
                 AppsVariables.SavedFileName = saveFile;
                 OpenProDialog = true;
