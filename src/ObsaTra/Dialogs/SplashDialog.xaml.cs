@@ -8,7 +8,7 @@ using ObsaTra.Properties;
 namespace ObsaTra.Dialogs
 {
     /// <summary>
-    /// Interaction logic for Splash_Dialog.xaml
+    /// Interaction logic for SplashDialog.xaml
     /// </summary>
     public partial class SplashDialog : Window
     {
