@@ -20,11 +20,11 @@ namespace ObsaTra
             InitializeComponent();
             if (!command.Equals("OK"))
                 btnNo.Visibility = System.Windows.Visibility.Visible;
-            RunExecuter(title, msg, command);
+            SetAlertText(title, msg, command);
 
         }
 
-        private void RunExecuter(string title, string msg, string command)
+        private void SetAlertText(string title, string msg, string command)
         {
             lblAlert.Text = msg;
             this.Title = title;

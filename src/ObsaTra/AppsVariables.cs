@@ -66,7 +66,7 @@ namespace ObsaTra
         //CSV FILTER VARIABLES
         internal static int defFilterNumber1 = 0;
         internal static int defFilterNumber2 = 0;
-        internal static bool defFilterOepratorAnd = true;
+        internal static bool defFilterOperatorAnd = true;
         internal static string strValueNumber1 = "(";
         internal static string strValueNumber2 = "";
         internal static bool filterContent = false;

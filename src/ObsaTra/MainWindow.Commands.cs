@@ -146,7 +146,7 @@ namespace ObsaTra
         {
             OpenProDialog = true;
         }
-        private void Test_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void lblProcessTime_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             // With resetApp at 0, the fourth double-click closes the "Processing..." dialogs and
             // resets the buttons. After that it is every third, because the counter is incremented
@@ -470,9 +470,9 @@ namespace ObsaTra
 
         private void BtnAddFolder_Click(object sender, RoutedEventArgs e)
         {
-            System.Windows.Controls.Ribbon.RibbonMenuItem depp = (System.Windows.Controls.Ribbon.RibbonMenuItem)sender;
+            System.Windows.Controls.Ribbon.RibbonMenuItem menuItem = (System.Windows.Controls.Ribbon.RibbonMenuItem)sender;
             // The clicked menu item's Name is passed to AddFilesFromFolder.
-            AddFilesFromFolder(depp.Name);
+            AddFilesFromFolder(menuItem.Name);
             // The split button's own Click would otherwise open a second folder picker.
             e.Handled = true;
         }

@@ -27,7 +27,7 @@ namespace ObsaTra.Dialogs
             InitializeComponent();
             // The window has no standard title bar (WindowStyle None), so a left-button press
             // anywhere on it drags it.
-            MouseLeftButtonDown += About_MouseLeftButtonDown;
+            MouseLeftButtonDown += Contact_MouseLeftButtonDown;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -63,7 +63,7 @@ namespace ObsaTra.Dialogs
 
         }
 
-        private void About_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void Contact_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             DragMove();
         }

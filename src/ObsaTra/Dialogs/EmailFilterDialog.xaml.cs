@@ -44,14 +44,14 @@ namespace ObsaTra.Dialogs
 
             // The XAML sets WindowStyle to None, so the window has no title bar to drag; this
             // handler lets a left-button press anywhere on the window move it.
-            this.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(LoginWindow_MouseLeftButtonDown);
+            this.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(EmailFilter_MouseLeftButtonDown);
         }
 
         /// <summary>
         /// DragMove only works while the left mouse button is down, which always holds here because
         /// the handler is attached to MouseLeftButtonDown.
         /// </summary>
-        private void LoginWindow_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void EmailFilter_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             DragMove();
         }
@@ -105,7 +105,7 @@ namespace ObsaTra.Dialogs
 
             // Both radio buttons are set explicitly so the pair always matches the stored flag,
             // whichever one the XAML checked.
-            if (AppsVariables.defFilterOepratorAnd)
+            if (AppsVariables.defFilterOperatorAnd)
             {
                 OptAND.IsChecked = true;
                 OptOR.IsChecked = false;
@@ -199,7 +199,7 @@ namespace ObsaTra.Dialogs
         /// into Checked. Select All is shown ticked when at least one domain is ticked and unticked
         /// only when none are.
         /// </summary>
-        private void lstCheckBoxex_Click(object sender, RoutedEventArgs e)
+        private void lstCheckBoxes_Click(object sender, RoutedEventArgs e)
         {
             var counter = 0;
             // Stops at the first ticked domain, so counter is either 0 or 1 and only tells whether
@@ -1029,7 +1029,7 @@ namespace ObsaTra.Dialogs
             AppsVariables.defFilterNumber2 = cmbFilterContent2.SelectedIndex;
             // The cast needs OptAND.IsChecked to hold a value; radio buttons are two-state, so it
             // is true or false.
-            AppsVariables.defFilterOepratorAnd = (bool)OptAND.IsChecked;
+            AppsVariables.defFilterOperatorAnd = (bool)OptAND.IsChecked;
             AppsVariables.strValueNumber1 = txtValueContent1.Text;
             AppsVariables.strValueNumber2 = txtValueContent2.Text;
             AppsVariables.filterContent = true;
@@ -1551,11 +1551,11 @@ namespace ObsaTra.Dialogs
             }
             else if (NameOperator2.Equals(2))
             {
-                FilterBothOrdEqualsTo(domain, NameOperator, domain2, true);
+                FilterBothOrEqualsTo(domain, NameOperator, domain2, true);
             }
             else if (NameOperator2.Equals(3))
             {
-                FilterBothOrdEqualsTo(domain, NameOperator, domain2, false);
+                FilterBothOrEqualsTo(domain, NameOperator, domain2, false);
             }
             else if (NameOperator2.Equals(4))
             {
@@ -1655,7 +1655,7 @@ namespace ObsaTra.Dialogs
         /// OR form of the equals-to second condition; EmailId.Equals(domain2) is ordinal and
         /// case-sensitive.
         /// </summary>
-        private void FilterBothOrdEqualsTo(string domain, int NameOperator, string domain2, bool not)
+        private void FilterBothOrEqualsTo(string domain, int NameOperator, string domain2, bool not)
         {
 
             // With not false the second test passes for every address that differs from domain2,
@@ -1941,7 +1941,7 @@ namespace ObsaTra.Dialogs
             // with the same selections as a new dialog.
             AppsVariables.defFilterNumber1 = 0;
             AppsVariables.defFilterNumber2 = 0;
-            AppsVariables.defFilterOepratorAnd = true;
+            AppsVariables.defFilterOperatorAnd = true;
             AppsVariables.strValueNumber1 = "(";
             AppsVariables.strValueNumber2 = "";
             AppsVariables.filterContent = false;

@@ -18,10 +18,10 @@ namespace ObsaTra.Dialogs
         {
             InitializeComponent();
             this.lstFilter.ItemsSource = MainWindow.FileExtensions;
-            this.MouseLeftButtonDown += LoginWindow_MouseLeftButtonDown;
+            this.MouseLeftButtonDown += FileFilter_MouseLeftButtonDown;
         }
 
-        private void LoginWindow_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void FileFilter_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             this.DragMove();
         }
@@ -35,7 +35,7 @@ namespace ObsaTra.Dialogs
         /// Selects the row whose checkbox was clicked. ChkAll is set when at least one type is
         /// checked, not only when all are. The loop stops at the first checked item.
         /// </summary>
-        private void CheckBox_Click(object sender, RoutedEventArgs e)
+        private void lstCheckBoxes_Click(object sender, RoutedEventArgs e)
         {
             var item = (sender as CheckBox).DataContext;
             lstFilter.SelectedItem = item;
@@ -71,7 +71,7 @@ namespace ObsaTra.Dialogs
         /// Applies ChkAll's state to every type. The view refresh makes the list re-read each
         /// item's Checked.
         /// </summary>
-        private void CheckBox_Click_1(object sender, RoutedEventArgs e)
+        private void ChkAll_Click(object sender, RoutedEventArgs e)
         {
             bool isChecked = (sender as CheckBox).IsChecked.Value;
             foreach (FileFilterList ff in MainWindow.FileExtensions)
@@ -84,7 +84,7 @@ namespace ObsaTra.Dialogs
         }
 
         /// <summary>
-        /// Same rule as CheckBox_Click: ChkAll starts checked if any type is already checked.
+        /// Same rule as lstCheckBoxes_Click: ChkAll starts checked if any type is already checked.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {

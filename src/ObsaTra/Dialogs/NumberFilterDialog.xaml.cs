@@ -26,10 +26,10 @@ namespace ObsaTra.Dialogs
             // The window has no title bar (WindowStyle None), so a left-button press anywhere
             // drags it. DragMove is valid only while the left button is down, which this event
             // ensures.
-            this.MouseLeftButtonDown += LoginWindow_MouseLeftButtonDown;
+            this.MouseLeftButtonDown += NumberFilter_MouseLeftButtonDown;
         }
 
-        private void LoginWindow_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void NumberFilter_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             DragMove();
         }
@@ -43,7 +43,7 @@ namespace ObsaTra.Dialogs
             cmbFilterContent.SelectedIndex = AppsVariables.defFilterNumber1;
             cmbFilterContent2.SelectedIndex = AppsVariables.defFilterNumber2;
 
-            if (AppsVariables.defFilterOepratorAnd)
+            if (AppsVariables.defFilterOperatorAnd)
             {
                 OptAND.IsChecked = true;
                 OptOR.IsChecked = false;
@@ -146,7 +146,7 @@ namespace ObsaTra.Dialogs
             AppsVariables.defFilterNumber2 = cmbFilterContent2.SelectedIndex;
             // IsChecked is a bool?, but these radio buttons are only ever set to true or false, so
             // the cast never meets null.
-            AppsVariables.defFilterOepratorAnd = (bool)OptAND.IsChecked;
+            AppsVariables.defFilterOperatorAnd = (bool)OptAND.IsChecked;
             AppsVariables.strValueNumber1 = txtValueContent1.Text;
             AppsVariables.strValueNumber2 = txtValueContent2.Text;
             AppsVariables.filterContent = true;
@@ -634,11 +634,11 @@ namespace ObsaTra.Dialogs
             }
             else if (NameOperator2.Equals(2))//Equals To
             {
-                FilterBothOrdEqualsTo(domain, NameOperator, domain2, true);
+                FilterBothOrEqualsTo(domain, NameOperator, domain2, true);
             }
             else if (NameOperator2.Equals(3))//Not Equals To
             {
-                FilterBothOrdEqualsTo(domain, NameOperator, domain2, false);
+                FilterBothOrEqualsTo(domain, NameOperator, domain2, false);
             }
             else if (NameOperator2.Equals(4))//Begin with
             {
@@ -731,7 +731,7 @@ namespace ObsaTra.Dialogs
         /// With not false, the second test keeps every address not equal to the second value. Under
         /// OR that alone admits almost the whole list.
         /// </summary>
-        private void FilterBothOrdEqualsTo(string domain, int NameOperator, string domain2, bool not)
+        private void FilterBothOrEqualsTo(string domain, int NameOperator, string domain2, bool not)
         {
             if (NameOperator.Equals(0))//Contains
             {
@@ -1014,7 +1014,7 @@ namespace ObsaTra.Dialogs
 
             AppsVariables.defFilterNumber1 = 0;
             AppsVariables.defFilterNumber2 = 0;
-            AppsVariables.defFilterOepratorAnd = true;
+            AppsVariables.defFilterOperatorAnd = true;
             AppsVariables.strValueNumber1 = "(";
             AppsVariables.strValueNumber2 = "";
             AppsVariables.filterContent = false;

@@ -59,7 +59,7 @@ namespace ObsaTra.Dialogs
                 txtFullName.Text = Properties.Settings.Default.UserName;
                 txtKey.Text = Properties.Settings.Default.KeyId;
                 txtKey.IsEnabled = false;
-                SignupBtn.IsEnabled = false;
+                RegisterBtn.IsEnabled = false;
                 lblLicenseKey.Header = "Lincese Key";
                 txtKey.Text = Properties.Settings.Default.KeyId;
                 grpRegister.Header = "Edition : " + Properties.Settings.Default.AppVariant;
@@ -76,7 +76,7 @@ namespace ObsaTra.Dialogs
             FocusManager.SetFocusedElement(this, txtKey);
             txtEmail.SelectionStart = txtKey.Text.Length;
         }
-        private async void SignupBtn_Click(object sender, RoutedEventArgs e)
+        private async void RegisterBtn_Click(object sender, RoutedEventArgs e)
         {
             lblErrorKey.Visibility = Visibility.Collapsed;
             // Only space characters are stripped, so a key of spaces counts as empty.
@@ -156,7 +156,7 @@ namespace ObsaTra.Dialogs
         }
 
 
-        private void Hyperlink_Click(object sender, RoutedEventArgs e)
+        private void LnkBuy_Click(object sender, RoutedEventArgs e)
         {
             // A blank OrderUrl falls back to its declared default. The fallback is assigned but
             // not saved.

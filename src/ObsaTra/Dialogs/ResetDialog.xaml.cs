@@ -19,7 +19,7 @@ namespace ObsaTra.Dialogs
         public ResetDialog()
         {
             InitializeComponent();
-            this.MouseLeftButtonDown += Signup_MouseLeftButtonDown;
+            this.MouseLeftButtonDown += Reset_MouseLeftButtonDown;
             txtOtp.PreviewTextInput += OnlyNumeric;
         }
 
@@ -33,7 +33,7 @@ namespace ObsaTra.Dialogs
             e.Handled = !regex.IsMatch(e.Text);
         }
 
-        private void Signup_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void Reset_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             this.DragMove();
         }
@@ -109,7 +109,7 @@ namespace ObsaTra.Dialogs
             await this.Dispatcher.BeginInvoke((Action)(() =>
             {
 
-                // The new-password group is unlocked after any reply. SignupBtn_Click treats this
+                // The new-password group is unlocked after any reply. ResetBtn_Click treats this
                 // enabled state as proof that "Get Otp" was pressed.
                 this.GrpUserDetail.IsEnabled = true;
 
@@ -127,7 +127,7 @@ namespace ObsaTra.Dialogs
         /// Checks run in display order and stop at the first failure, so only one error label is
         /// visible at a time.
         /// </summary>
-        private async void SignupBtn_Click(object sender, RoutedEventArgs e)
+        private async void ResetBtn_Click(object sender, RoutedEventArgs e)
         {
             lblErrorEmail.Visibility = Visibility.Hidden;
             lblErrorPass.Visibility = Visibility.Hidden;
@@ -228,7 +228,7 @@ namespace ObsaTra.Dialogs
             }));
         }
 
-        private void Hyperlink_Click(object sender, RoutedEventArgs e)
+        private void LnkOtp_Click(object sender, RoutedEventArgs e)
         {
             this.BtnOtp.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
         }

@@ -316,11 +316,11 @@ namespace ObsaTra.Dialogs
                     if (appReg.title.Contains("Error"))
                         appReg = await LicenseClient.PostRequest(CustReg, AppsVariables.ApiBase + "activate", Settings.Default.ApiFallServer);
 
-                    await NewMethod(appReg);
+                    await ShowActivationResult(appReg);
             }
         }
 
-        private async Task NewMethod(Response<object> appReg)
+        private async Task ShowActivationResult(Response<object> appReg)
         {
             await this.Dispatcher.BeginInvoke(new Action(() =>
             {                        
@@ -371,7 +371,7 @@ namespace ObsaTra.Dialogs
             Settings.Default.Save();
         }
 
-        private void Hyperlink_Click(object sender, RoutedEventArgs e)
+        private void LnkBuy_Click(object sender, RoutedEventArgs e)
         {
             if (string.IsNullOrEmpty(Settings.Default.OrderUrl)) Settings.Default.OrderUrl = Settings.Default.Properties["OrderUrl"].DefaultValue.ToString();
             Process.Start(Settings.Default.OrderUrl);

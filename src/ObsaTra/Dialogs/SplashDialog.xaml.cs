@@ -15,10 +15,10 @@ namespace ObsaTra.Dialogs
         public SplashDialog()
         {
             InitializeComponent();
-            GetVersion();
+            ShowWelcome();
         }
 
-        private void GetVersion()
+        private void ShowWelcome()
         {
             this.lblWelcome.Text = "Welcome " + Settings.Default.UserName + ",";
         }
@@ -33,13 +33,13 @@ namespace ObsaTra.Dialogs
             set
             {
                 progressBar.Value = value;
-                lblStatus.Text = ProgressStaus(value);
+                lblStatus.Text = ProgressStatus(value);
             }
         }
         /// <summary>
         /// Bounds are exclusive. Values of 10 or less, or exactly 40 or 80, keep "Initializing...".
         /// </summary>
-        string ProgressStaus(double value)
+        string ProgressStatus(double value)
         {
             string ret = "Initializing...";
             if (value > 10 && value < 40)
