@@ -59,7 +59,7 @@ namespace ObsaTra
                     MainWindow frmMain = new MainWindow();
                     this.MainWindow = frmMain;
                     frmMain.InitializeComponent();
-                    frmMain.Title = "Advanced File Email Extractor - Extract Emails from multiple files";
+                    frmMain.Title = AppsVariables.App_Name + " - Extract Emails from multiple files";
                     frmMain.Show();
                     splashScreen.Close();
                 }));

@@ -50,7 +50,7 @@ namespace ObsaTra
                 }
                 catch (Exception ex)
                 {
-                    return new Response<object>(null, "Error : Please check your internet connection and try again.", ex.Message.ToString());
+                    return new Response<object>(null, "Error : Please check your internet connection and try again.", ex.Message);
                 }
             }
 
@@ -88,7 +88,7 @@ namespace ObsaTra
                 }
                 catch (Exception ex)
                 {
-                    return new Response<object>(null, "Error : Please check your internet connection and try again.", ex.Message.ToString());
+                    return new Response<object>(null, "Error : Please check your internet connection and try again.", ex.Message);
                 }
             }
 
@@ -125,7 +125,7 @@ namespace ObsaTra
                 }
                 catch (Exception ex)
                 {
-                    return new Response<object>(null, "Error : Please check your internet connection and try again.", ex.Message.ToString());
+                    return new Response<object>(null, "Error : Please check your internet connection and try again.", ex.Message);
                 }
             }
 

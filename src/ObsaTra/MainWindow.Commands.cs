@@ -70,11 +70,11 @@ namespace ObsaTra
                 {
                     if (CurrentExtractCommand == "Email")
                     {
-                        EmailList.AddRange(lstItems.ConvertAll(new Converter<string, EmailDetail>(StringToEmail)));
+                        EmailList.AddRange(lstItems.ConvertAll(StringToEmail));
                     }
                     else
                     {
-                        EmailList.AddRange(lstItems.ConvertAll(new Converter<string, EmailDetail>(StringToPhone)));
+                        EmailList.AddRange(lstItems.ConvertAll(StringToPhone));
                     }
 
                     // De-duplication runs over the whole accumulated list by EmailId and keeps the
@@ -153,11 +153,11 @@ namespace ObsaTra
             // right after being reset.
             if (resetApp > 2)
             {
-                foreach (var window in Application.Current.Windows)
+                foreach (Window window in Application.Current.Windows)
                 {
-                    if ((window as Window).Title.Equals("Processing..."))
+                    if (window.Title.Equals("Processing..."))
                     {
-                        (window as Window).Close();
+                        window.Close();
                     }
                 }
                 BtnStartOnStopOff();
@@ -344,9 +344,8 @@ namespace ObsaTra
                 await AddFilesManually(list, cts.Token);
 
             }
-            catch (OperationCanceledException ex)
+            catch (OperationCanceledException)
             {
-                ex.ToString();
             }
 
             Application.Current.MainWindow.Activate();
@@ -391,13 +390,11 @@ namespace ObsaTra
                         }
                         catch (Exception ex)
                         {
-                            fd.Status = "Error : " + ex.Message.ToString();
+                            fd.Status = "Error : " + ex.Message;
                         }
 
                         FileList.Add(fd);
                         FilesHolder.Add(fd);
-
-                        fd = null;
                     }
                 }
 
@@ -458,7 +455,7 @@ namespace ObsaTra
             }
             catch (Exception ex)
             {
-                fd.Status = "Error : " + ex.Message.ToString();
+                fd.Status = "Error : " + ex.Message;
             }
 
             return fd;

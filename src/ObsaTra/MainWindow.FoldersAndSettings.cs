@@ -126,7 +126,7 @@ namespace ObsaTra
                 {
                     await FetchFilesFromDirectory(search_option, dialog.FileName, cts.Token);
                 }
-                catch (OperationCanceledException oe) { oe.ToString(); }
+                catch (OperationCanceledException) { }
             }
             else
             {
@@ -136,7 +136,7 @@ namespace ObsaTra
                     OpenProDialog = false;
                     await SendAndUpdateAsyncFolders(dialog.FileName, cts.Token);
                 }
-                catch (OperationCanceledException oe) { oe.ToString(); }
+                catch (OperationCanceledException) { }
             }
             btnClearFilesMenu.IsEnabled = true;
             FileFilterApplied = false;
@@ -182,7 +182,6 @@ namespace ObsaTra
                 try // getting List of files
                 {
                     ctrFolder += 1;
-                    var ext = filepath;
                     // The value is the cmbFileFilter index stored by SaveSettings, so these cases
                     // must stay in the combo box's item order.
                     switch (Properties.Settings.Default.InitialFileTypes)
@@ -190,7 +189,7 @@ namespace ObsaTra
                         case 0:
                             // Each case lowercases the path first, so a file with an upper-case
                             // extension such as .PDF is listed too.
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".doc")
                                             || s.ToLower().EndsWith(".dot")
                                             || s.ToLower().EndsWith(".dotm")
@@ -207,46 +206,46 @@ namespace ObsaTra
                                             || s.ToLower().EndsWith(".html"));
                             break;
                         case 1:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".dotm")
                                             || s.ToLower().EndsWith(".docm")
                                             || s.ToLower().EndsWith(".docx"));
                             break;
                         case 2:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".doc")
                                             || s.ToLower().EndsWith(".dot"));
                             break;
                         case 3:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".rtf"));
                             break;
                         case 4:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".csv"));
                             break;
                         case 5:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".txt"));
                             break;
                         case 6:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".pdf"));
                             break;
                         case 7:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".xlsx")
                                             || s.ToLower().EndsWith(".xlsm")
                                             || s.ToLower().EndsWith(".xlsb")
                                             || s.ToLower().EndsWith(".xltx"));
                             break;
                         case 8:
-                            files = Directory.EnumerateFiles(ext, "*.*", so)
+                            files = Directory.EnumerateFiles(filepath, "*.*", so)
                                             .Where(s => s.ToLower().EndsWith(".xls")
                                             || s.ToLower().EndsWith(".xlt"));
                             break;
                         case 9:
-                            files = Directory.EnumerateFiles(ext, "*.*", so);
+                            files = Directory.EnumerateFiles(filepath, "*.*", so);
                             if (auto_filter)
                             {
                                 // Case 9 lists every file, dropping those whose ending is in
@@ -272,7 +271,7 @@ namespace ObsaTra
                     // is really read here, on the UI thread, when ToList runs. Only case 9 with
                     // auto filter builds its list on the worker thread.
                     var Newfiles = files.ToList().ConvertAll(StringToFile);
-                    FileList.AddRange(Newfiles.ToList());
+                    FileList.AddRange(Newfiles);
                     
                     // Keeps the first entry per FilePath, so listing a folder again or appending
                     // without overwrite adds no duplicates. The result is a new list, which is why
@@ -422,7 +421,7 @@ namespace ObsaTra
                 OptDefaultPattern.Content = "Email";
                 // The character classes are upper-case only, so lower-case addresses match only
                 // when the pattern is run ignoring case.
-                TxtRegExPattern.Text = "[A-Z0-9._%+-]+@[A-Z0-9.-]+\\.[A-Z]{2,6}";
+                TxtRegExPattern.Text = RegExPattern;
                 OptDefaultPattern.IsChecked = true;
                 TxtRegExPattern.IsEnabled = false;
             }

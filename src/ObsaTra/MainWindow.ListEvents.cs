@@ -149,9 +149,8 @@ namespace ObsaTra
             {
                 await AddFilesManually(droppedFilePaths, cts.Token);
             }
-            catch (OperationCanceledException ex)
+            catch (OperationCanceledException)
             {
-                ex.ToString();
             }
         }
 

@@ -123,13 +123,11 @@ namespace ObsaTra
         //PDF
         private async Task GetDataFromPDF(string filePath, FileDetail fd, PauseOrCancelToken ct)
         {
-            var path = filePath;
-
             UglyToad.PdfPig.ParsingOptions po = new UglyToad.PdfPig.ParsingOptions();
             // PdfPig is given the passcodes list to try when the file is encrypted.
             po.Passwords = passcodes;
 
-            using (var document = UglyToad.PdfPig.PdfDocument.Open(path, po))
+            using (var document = UglyToad.PdfPig.PdfDocument.Open(filePath, po))
             {
                 // ctrSheet counts pages in the current batch, starting at 1. ctrPage counts all
                 // pages so the last one can be recognised.
@@ -223,7 +221,7 @@ namespace ObsaTra
 
             EmailsFetched.Clear();
             int ctrFd = 0;
-            int ctrStar = 1;
+            int ctrLine = 1;
             EmailsHolder.Clear();
             // File.ReadLines reads lazily, so large files are never loaded whole.
             foreach (string line in File.ReadLines(filePath))
@@ -250,18 +248,18 @@ namespace ObsaTra
 
                 // Counts every line read, including lines dropped for lacking "@". The flush comes
                 // on the 9611th line of each batch, then the counter restarts at 1.
-                if (ctrStar++ > 9610)
+                if (ctrLine++ > 9610)
                 {
                     firstRow = string.Join(" , ", EmailsHolder);
 
                     //Get All Emails
-                    var collection22 = regex.Matches(firstRow).Cast<Match>()
+                    var collection = regex.Matches(firstRow).Cast<Match>()
                         .Select(m => m.Value);
 
                     EmailsFetched.Clear();
                     EmailsHolder.Clear();
-                    ctrStar = 1;
-                    EmailsFetched.AddRange(collection22);
+                    ctrLine = 1;
+                    EmailsFetched.AddRange(collection);
                     ctrFd += EmailsFetched.Count;
                     await UpdateList("Searching...", ctrFd.ToString(), fd, ct, EmailsFetched);
                 }
@@ -332,7 +330,7 @@ namespace ObsaTra
                     }
                     catch (Exception ex)
                     {
-                        msg = ex.Message.ToString();
+                        msg = ex.Message;
                     }
 
                     if (doc != null)
@@ -350,7 +348,7 @@ namespace ObsaTra
                 }
                 catch (Exception ex)
                 {
-                    msg = ex.Message.ToString();
+                    msg = ex.Message;
                 }
             }
 
@@ -372,7 +370,7 @@ namespace ObsaTra
             }
             catch (Exception ex)
             {
-                msg = "Error : " + ex.Message.ToString();
+                msg = "Error : " + ex.Message;
                 EmailsFetched.Clear();
                 await UpdateList(msg, "", fd, ct, EmailsFetched);
             }

@@ -12,8 +12,6 @@ using ObsaTra.Models;
 using Microsoft.Win32;
 using ObsaTra.Dialogs;
 using System.Net.Http;
-using System.Threading.Tasks;
-using System.Diagnostics;
 using System.Net.Http.Headers;
 using Microsoft.Win32.SafeHandles;
 using System.Net.NetworkInformation;

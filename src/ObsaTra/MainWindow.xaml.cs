@@ -52,7 +52,7 @@ namespace ObsaTra
         {
             // Version.Revision is -1 when the assembly version has no revision part. On failure,
             // App_Revision keeps its previous value.
-            try { AppsVariables.App_Revision = Convert.ToInt32(Assembly.GetExecutingAssembly().GetName().Version.Revision); } catch { }
+            try { AppsVariables.App_Revision = Assembly.GetExecutingAssembly().GetName().Version.Revision; } catch { }
             AppLogin();
         }
 

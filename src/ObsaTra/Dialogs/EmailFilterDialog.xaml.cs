@@ -190,7 +190,7 @@ namespace ObsaTra.Dialogs
             DomainFilter = DomainFilter.OrderByDescending(a => a.Checked).OrderByDescending(c => c.Count).ToList();
             lstFilter.ItemsSource = DomainFilter;
 
-            ChkAll.Content = "Select All Domain [ Selected : " + DomainFilter.Where(X => (bool)X.Checked).ToList().Count + " ]";
+            ChkAll.Content = "Select All Domain [ Selected : " + DomainFilter.Where(X => X.Checked).ToList().Count + " ]";
         }
 
 
@@ -311,12 +311,11 @@ namespace ObsaTra.Dialogs
         {
             // Lazy query, run once inside whichever branch matches. GroupBy yields groups in the
             // order each domain first occurs, and that order decides ties under the stable sorts
-            // below. The object initializer runs after the constructor, so Checked ends up true
-            // and every result row starts ticked.
+            // below. Every result row starts ticked.
             var AllData = EmailList.GroupBy(xx => xx.Domain)
                                       .Select(g => new { g, count = g.Count() })
                                       .Where(a => a.count > 1)
-                                      .Select(a => new EmailDomainStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, Domain = a.g.Key });
+                                      .Select(a => new EmailDomainStats(true, a.g.Key, a.count));
 
 
             // Index 7 takes the Count largest groups: with 5, 3 and Count 1 only the 5 is kept.
@@ -392,7 +391,7 @@ namespace ObsaTra.Dialogs
                 DomainFilter = EmailList.GroupBy(xx => xx.Domain)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.Contains(domain))
-                                        .Select(a => new EmailDomainStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, Domain = a.g.Key })
+                                        .Select(a => new EmailDomainStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(1))
@@ -402,7 +401,7 @@ namespace ObsaTra.Dialogs
                 DomainFilter = EmailList.GroupBy(xx => xx.Domain)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.Equals(domain))
-                                        .Select(a => new EmailDomainStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, Domain = a.g.Key })
+                                        .Select(a => new EmailDomainStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(2))
@@ -411,7 +410,7 @@ namespace ObsaTra.Dialogs
                 DomainFilter = EmailList.GroupBy(xx => xx.Domain)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => !a.g.Key.Equals(domain))
-                                        .Select(a => new EmailDomainStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, Domain = a.g.Key })
+                                        .Select(a => new EmailDomainStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(3))
@@ -421,7 +420,7 @@ namespace ObsaTra.Dialogs
                 DomainFilter = EmailList.GroupBy(xx => xx.Domain)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.StartsWith(domain))
-                                        .Select(a => new EmailDomainStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, Domain = a.g.Key })
+                                        .Select(a => new EmailDomainStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(4))
@@ -429,7 +428,7 @@ namespace ObsaTra.Dialogs
                 DomainFilter = EmailList.GroupBy(xx => xx.Domain)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.EndsWith(domain))
-                                        .Select(a => new EmailDomainStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, Domain = a.g.Key })
+                                        .Select(a => new EmailDomainStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
 
@@ -586,7 +585,7 @@ namespace ObsaTra.Dialogs
             UserFilter = UserFilter.OrderByDescending(a => a.Checked).OrderByDescending(c => c.Count).ToList();
             lstFilterUser.ItemsSource = UserFilter;
 
-            ChkAllUser.Content = "Select All User [ Selected : " + UserFilter.Where(X => (bool)X.Checked).ToList().Count + " ]";
+            ChkAllUser.Content = "Select All User [ Selected : " + UserFilter.Where(X => X.Checked).ToList().Count + " ]";
         }
 
         /// <summary>
@@ -599,12 +598,11 @@ namespace ObsaTra.Dialogs
 
             if (NameOperator.Equals(0))
             {
-                // Every row starts ticked because the object initializer sets Checked after the
-                // constructor runs.
+                // Every row starts ticked.
                 UserFilter = EmailList.GroupBy(xx => xx.User)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.Contains(user))
-                                        .Select(a => new EmailUserStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, User = a.g.Key })
+                                        .Select(a => new EmailUserStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(1))
@@ -612,7 +610,7 @@ namespace ObsaTra.Dialogs
                 UserFilter = EmailList.GroupBy(xx => xx.User)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.Equals(user))
-                                        .Select(a => new EmailUserStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, User = a.g.Key })
+                                        .Select(a => new EmailUserStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(2))
@@ -620,7 +618,7 @@ namespace ObsaTra.Dialogs
                 UserFilter = EmailList.GroupBy(xx => xx.User)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => !a.g.Key.Equals(user))
-                                        .Select(a => new EmailUserStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, User = a.g.Key })
+                                        .Select(a => new EmailUserStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(3))
@@ -628,7 +626,7 @@ namespace ObsaTra.Dialogs
                 UserFilter = EmailList.GroupBy(xx => xx.User)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.StartsWith(user))
-                                        .Select(a => new EmailUserStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, User = a.g.Key })
+                                        .Select(a => new EmailUserStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
             else if (NameOperator.Equals(4))
@@ -636,7 +634,7 @@ namespace ObsaTra.Dialogs
                 UserFilter = EmailList.GroupBy(xx => xx.User)
                                         .Select(g => new { g, count = g.Count() })
                                         .Where(a => a.g.Key.EndsWith(user))
-                                        .Select(a => new EmailUserStats(false, a.g.Key, a.count) { Count = a.count, Checked = true, User = a.g.Key })
+                                        .Select(a => new EmailUserStats(true, a.g.Key, a.count))
                                         .OrderByDescending(x => x.Count).ToList();
             }
 
@@ -663,7 +661,7 @@ namespace ObsaTra.Dialogs
             var AllData = EmailList.GroupBy(xx => xx.User)
                                           .Select(g => new { g, count = g.Count() })
                                           .Where(a => a.count > 1)
-                                          .Select(a => new EmailUserStats(false, a.g.Key, a.count) { Count = a.count, User = a.g.Key, Checked = true });
+                                          .Select(a => new EmailUserStats(true, a.g.Key, a.count));
 
 
             // Index 7: the Count most frequent users. Index 8, below, gives the least frequent
