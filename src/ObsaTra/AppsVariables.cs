@@ -73,7 +73,7 @@ namespace ObsaTra
 
         //GENERAL FILTER VARIABLES
         internal static string filter = "";
-        internal static List<string> lstRestricted1 = new List<string>();
+        internal static List<string> lstRestricted = new List<string>();
 
         /// <summary>
         /// Path of the last saved result. While it is empty, the progress dialog's Open File button

@@ -438,7 +438,7 @@ namespace ObsaTra
             });
         }
 
-        private FileDetail StringToFile(string pf)
+        private FileDetail StringToFile(string filePath)
         {
             FileDetail fd = new FileDetail();
 
@@ -446,11 +446,11 @@ namespace ObsaTra
             {
                 // The post-increment gives ctrFolder's value before it is incremented.
                 fd.SrNo = ctrFolder++.ToString();
-                fd.FileName = System.IO.Path.GetFileName(pf);
+                fd.FileName = System.IO.Path.GetFileName(filePath);
                 fd.Count = "-";
                 fd.Status = "-";
-                fd.FilePath = pf;
-                fd.FileExtension = System.IO.Path.GetExtension(pf).Replace(".", "");
+                fd.FilePath = filePath;
+                fd.FileExtension = System.IO.Path.GetExtension(filePath).Replace(".", "");
 
             }
             catch (Exception ex)

@@ -69,7 +69,7 @@ namespace ObsaTra
         #endregion .........................................................
 
         #region >>>>>>>>>> FETCHING ALL FOLDERS AND SUB FOLDERS FILES <<<<<<<<<<
-        private async void AddFilesFromFolder(string cb)
+        private async void AddFilesFromFolder(string callerName)
         {
             // Set before the dialog opens and reset if the user cancels it.
             IsProcessing = true;
@@ -119,7 +119,7 @@ namespace ObsaTra
             var search_option = SearchOption.AllDirectories;
             // A caller string containing "Native" lists only the chosen folder. Anything else
             // walks every subfolder through GetAllFolder, and search_option is then unused.
-            if (cb.Contains("Native"))
+            if (callerName.Contains("Native"))
             {
                 search_option = SearchOption.TopDirectoryOnly;
                 try
@@ -249,8 +249,8 @@ namespace ObsaTra
                             if (auto_filter)
                             {
                                 // Case 9 lists every file, dropping those whose ending is in
-                                // lstRestricted1 when auto filter is on.
-                                files = files.Where(t => !AppsVariables.lstRestricted1.Any(d => t.ToLower().EndsWith(d.ToLower()))).ToList();
+                                // lstRestricted when auto filter is on.
+                                files = files.Where(t => !AppsVariables.lstRestricted.Any(d => t.ToLower().EndsWith(d.ToLower()))).ToList();
                             }
                             break;
                     }

@@ -44,7 +44,7 @@ namespace ObsaTra
                         // clearing them stops them being matched and counted again.
                         EmailsHolder.Clear();
 
-                        string firstRow = " ";
+                        string batchText = " ";
                         EmailsFetched.Clear();
 
                         foreach (System.Data.DataRow row in table.Rows)
@@ -78,9 +78,9 @@ namespace ObsaTra
                             // toward this limit, which keeps the joined string bounded.
                             if (EmailsHolder.Count > 2610)
                             {
-                                firstRow = string.Join(" , ", EmailsHolder);
+                                batchText = string.Join(" , ", EmailsHolder);
                                 //Get All Emails
-                                var collection = regex.Matches(firstRow).Cast<Match>()
+                                var collection = regex.Matches(batchText).Cast<Match>()
                                     .Select(m => m.Value);
                                 // EmailsFetched is cleared before AddRange so it holds only this
                                 // batch, since UpdateList appends whatever it is given.
@@ -88,15 +88,15 @@ namespace ObsaTra
                                 EmailsHolder.Clear();
                                 EmailsFetched.AddRange(collection);
                                 ctrFd += EmailsFetched.Count;
-                                firstRow = " ";
+                                batchText = " ";
                                 await UpdateList(currentStatus, ctrFd.ToString(), fd, ct, EmailsFetched);
                             }
                         }
 
-                        // firstRow is always " " at this point (set at the start of the sheet or
+                        // batchText is always " " at this point (set at the start of the sheet or
                         // after a flush), so the final flush runs for every sheet, even one with
                         // no rows.
-                        if (!string.IsNullOrEmpty(firstRow))
+                        if (!string.IsNullOrEmpty(batchText))
                         {
                             // Only the last sheet's flush reports "Completed.", unless its rows were
                             // stopped part way, and every earlier one reports "Searching...".
@@ -105,10 +105,10 @@ namespace ObsaTra
                                 currentStatus = "Completed.";
                             }
 
-                            firstRow = string.Join(" , ", EmailsHolder);
+                            batchText = string.Join(" , ", EmailsHolder);
 
                             //Get All Emails
-                            var collection = regex.Matches(firstRow).Cast<Match>()
+                            var collection = regex.Matches(batchText).Cast<Match>()
                                 .Select(m => m.Value);
                             EmailsFetched.Clear();
                             EmailsFetched.AddRange(collection);
@@ -129,12 +129,12 @@ namespace ObsaTra
 
             using (var document = UglyToad.PdfPig.PdfDocument.Open(filePath, po))
             {
-                // ctrSheet counts pages in the current batch, starting at 1. ctrPage counts all
-                // pages so the last one can be recognised.
-                string firstRow = " ";
+                // ctrBatchPage counts pages in the current batch, starting at 1. ctrPage counts
+                // all pages so the last one can be recognised.
+                string batchText = " ";
                 int ctrFd = 0;
-                int countSheets = document.NumberOfPages;
-                int ctrSheet = 1;
+                int countPages = document.NumberOfPages;
+                int ctrBatchPage = 1;
                 int ctrPage = 0;
                 string currentStatus = "Searching...";
 
@@ -158,34 +158,34 @@ namespace ObsaTra
                     {
                         if (pageText.Contains("@"))
                         {
-                            firstRow += " , " + pageText;
+                            batchText += " , " + pageText;
                         }
                     }
                     else
                     {
-                        firstRow += " , " + pageText;
+                        batchText += " , " + pageText;
                     }
 
                     // The post-increment compares before adding, so the flush happens on the
                     // 1611th page of each batch. With 4000 pages, flushes fall on pages 1611 and
                     // 3222, and the rest goes to the final flush.
-                    if (ctrSheet++ > 1610)
+                    if (ctrBatchPage++ > 1610)
                     {
                         // A batch flush reports "Completed." only when it lands on the last page.
-                        if (ctrPage == countSheets)
+                        if (ctrPage == countPages)
                         {
                             currentStatus = "Completed.";
                         }
 
                         //Get All Emails
-                        var collection = regex.Matches(firstRow).Cast<Match>()
+                        var collection = regex.Matches(batchText).Cast<Match>()
                             .Select(m => m.Value);
 
                         EmailsFetched.Clear();
                         EmailsFetched.AddRange(collection);
                         ctrFd += EmailsFetched.Count;
-                        firstRow = " ";
-                        ctrSheet = 1;
+                        batchText = " ";
+                        ctrBatchPage = 1;
 
                         await UpdateList(currentStatus, ctrFd.ToString(), fd, ct, EmailsFetched);
                     }
@@ -193,13 +193,13 @@ namespace ObsaTra
 
                 // The final flush always runs, even after a stop or with nothing buffered. It
                 // reports "Completed." only if every page was visited.
-                if (ctrPage == countSheets)
+                if (ctrPage == countPages)
                 {
                     currentStatus = "Completed.";
                 }
 
                 //Get All Emails
-                var collection2 = regex.Matches(firstRow).Cast<Match>()
+                var collection2 = regex.Matches(batchText).Cast<Match>()
                     .Select(m => m.Value);
 
                 EmailsFetched.Clear();
@@ -217,7 +217,7 @@ namespace ObsaTra
         private async Task GetDataFromAllFile(string filePath, FileDetail fd, PauseOrCancelToken ct)
         {
 
-            string firstRow = " ";
+            string batchText = " ";
 
             EmailsFetched.Clear();
             int ctrFd = 0;
@@ -250,10 +250,10 @@ namespace ObsaTra
                 // on the 9611th line of each batch, then the counter restarts at 1.
                 if (ctrLine++ > 9610)
                 {
-                    firstRow = string.Join(" , ", EmailsHolder);
+                    batchText = string.Join(" , ", EmailsHolder);
 
                     //Get All Emails
-                    var collection = regex.Matches(firstRow).Cast<Match>()
+                    var collection = regex.Matches(batchText).Cast<Match>()
                         .Select(m => m.Value);
 
                     EmailsFetched.Clear();
@@ -265,10 +265,10 @@ namespace ObsaTra
                 }
             }
 
-            firstRow = string.Join(" , ", EmailsHolder);
+            batchText = string.Join(" , ", EmailsHolder);
 
             //Get All Emails
-            var collection2 = regex.Matches(firstRow).Cast<Match>()
+            var collection2 = regex.Matches(batchText).Cast<Match>()
                 .Select(m => m.Value);
 
             EmailsFetched.Clear();

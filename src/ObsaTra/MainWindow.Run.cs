@@ -198,7 +198,7 @@ namespace ObsaTra
 
                     string extension = Path.GetExtension(entry.Name).ToLower();
                     // Folders have an empty Name.
-                    if (string.IsNullOrEmpty(entry.Name) || AppsVariables.lstRestricted1.Contains(extension))
+                    if (string.IsNullOrEmpty(entry.Name) || AppsVariables.lstRestricted.Contains(extension))
                     {
                         continue;
                     }

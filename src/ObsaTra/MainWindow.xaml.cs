@@ -205,50 +205,50 @@ namespace ObsaTra
         private void LoadRestrictedFormats()
         {
 
-            AppsVariables.lstRestricted1.Add(".woff");
-            AppsVariables.lstRestricted1.Add(".woff2");
-            AppsVariables.lstRestricted1.Add(".ttf");
-            AppsVariables.lstRestricted1.Add(".eot");
-            AppsVariables.lstRestricted1.Add(".webp");
-            AppsVariables.lstRestricted1.Add(".zip");
-            AppsVariables.lstRestricted1.Add(".7zip");
-            AppsVariables.lstRestricted1.Add(".rar");
-            AppsVariables.lstRestricted1.Add(".exe");
-            AppsVariables.lstRestricted1.Add(".dll");
-            AppsVariables.lstRestricted1.Add(".png");
-            AppsVariables.lstRestricted1.Add(".bmp");
-            AppsVariables.lstRestricted1.Add(".ico");
-            AppsVariables.lstRestricted1.Add(".jpg");
-            AppsVariables.lstRestricted1.Add(".gif");
-            AppsVariables.lstRestricted1.Add(".jpeg");
-            AppsVariables.lstRestricted1.Add(".svg");
-            AppsVariables.lstRestricted1.Add(".tiff");
-            AppsVariables.lstRestricted1.Add(".tif");
-            AppsVariables.lstRestricted1.Add(".apng");
-            AppsVariables.lstRestricted1.Add(".avi");
-            AppsVariables.lstRestricted1.Add(".css");
-            AppsVariables.lstRestricted1.Add(".mp3");
-            AppsVariables.lstRestricted1.Add(".mp4");
-            AppsVariables.lstRestricted1.Add(".mpg");
-            AppsVariables.lstRestricted1.Add(".mov");
-            AppsVariables.lstRestricted1.Add(".mkv");
-            AppsVariables.lstRestricted1.Add(".wav");
-            AppsVariables.lstRestricted1.Add(".mpeg");
-            AppsVariables.lstRestricted1.Add(".wma");
-            AppsVariables.lstRestricted1.Add(".flv");
-            AppsVariables.lstRestricted1.Add(".otf");
-            AppsVariables.lstRestricted1.Add(".msi");
+            AppsVariables.lstRestricted.Add(".woff");
+            AppsVariables.lstRestricted.Add(".woff2");
+            AppsVariables.lstRestricted.Add(".ttf");
+            AppsVariables.lstRestricted.Add(".eot");
+            AppsVariables.lstRestricted.Add(".webp");
+            AppsVariables.lstRestricted.Add(".zip");
+            AppsVariables.lstRestricted.Add(".7zip");
+            AppsVariables.lstRestricted.Add(".rar");
+            AppsVariables.lstRestricted.Add(".exe");
+            AppsVariables.lstRestricted.Add(".dll");
+            AppsVariables.lstRestricted.Add(".png");
+            AppsVariables.lstRestricted.Add(".bmp");
+            AppsVariables.lstRestricted.Add(".ico");
+            AppsVariables.lstRestricted.Add(".jpg");
+            AppsVariables.lstRestricted.Add(".gif");
+            AppsVariables.lstRestricted.Add(".jpeg");
+            AppsVariables.lstRestricted.Add(".svg");
+            AppsVariables.lstRestricted.Add(".tiff");
+            AppsVariables.lstRestricted.Add(".tif");
+            AppsVariables.lstRestricted.Add(".apng");
+            AppsVariables.lstRestricted.Add(".avi");
+            AppsVariables.lstRestricted.Add(".css");
+            AppsVariables.lstRestricted.Add(".mp3");
+            AppsVariables.lstRestricted.Add(".mp4");
+            AppsVariables.lstRestricted.Add(".mpg");
+            AppsVariables.lstRestricted.Add(".mov");
+            AppsVariables.lstRestricted.Add(".mkv");
+            AppsVariables.lstRestricted.Add(".wav");
+            AppsVariables.lstRestricted.Add(".mpeg");
+            AppsVariables.lstRestricted.Add(".wma");
+            AppsVariables.lstRestricted.Add(".flv");
+            AppsVariables.lstRestricted.Add(".otf");
+            AppsVariables.lstRestricted.Add(".msi");
 
-            AppsVariables.lstRestricted1.Add(".iso");
-            AppsVariables.lstRestricted1.Add(".3gp");
-            AppsVariables.lstRestricted1.Add(".psd");
-            AppsVariables.lstRestricted1.Add(".cdr");
-            AppsVariables.lstRestricted1.Add(".ai");
-            AppsVariables.lstRestricted1.Add(".indd");
-            AppsVariables.lstRestricted1.Add(".idxml");
-            AppsVariables.lstRestricted1.Add(".eps");
-            AppsVariables.lstRestricted1.Add(".ps");
-            AppsVariables.lstRestricted1.Add(".xcf");
+            AppsVariables.lstRestricted.Add(".iso");
+            AppsVariables.lstRestricted.Add(".3gp");
+            AppsVariables.lstRestricted.Add(".psd");
+            AppsVariables.lstRestricted.Add(".cdr");
+            AppsVariables.lstRestricted.Add(".ai");
+            AppsVariables.lstRestricted.Add(".indd");
+            AppsVariables.lstRestricted.Add(".idxml");
+            AppsVariables.lstRestricted.Add(".eps");
+            AppsVariables.lstRestricted.Add(".ps");
+            AppsVariables.lstRestricted.Add(".xcf");
 
         }
 
@@ -399,12 +399,12 @@ namespace ObsaTra
         }
 
         /// <summary>
-        /// pf must contain an '@', otherwise EmailSplit[1] throws. With more than one '@', only the
-        /// first two pieces are used.
+        /// value must contain an '@', otherwise EmailSplit[1] throws. With more than one '@', only
+        /// the first two pieces are used.
         /// </summary>
-        private EmailDetail StringToEmail(string pf)
+        private EmailDetail StringToEmail(string value)
         {
-            String[] EmailSplit = pf.Split('@');
+            String[] EmailSplit = value.Split('@');
             string el = "";
             // When reading inside an archive, the entry name is appended, giving "archive.zip »
             // inner.txt".
@@ -414,7 +414,7 @@ namespace ObsaTra
             return new EmailDetail
             {
                 SrNo = ctrSno++,
-                EmailId = pf,
+                EmailId = value,
                 SourceFile = Path.GetFileName(CurrentFilePath) + el,
                 SourcePath = CurrentFilePath,
                 Domain = EmailSplit[1].ToLower(),
@@ -426,14 +426,14 @@ namespace ObsaTra
         /// Phone matches reuse EmailDetail with an empty Domain and User, so grouping by domain
         /// puts all of them together.
         /// </summary>
-        private EmailDetail StringToPhone(string pf)
+        private EmailDetail StringToPhone(string value)
         {
             string el = "";
             if (!string.IsNullOrEmpty(ZipEntry)) { el = " » " + ZipEntry; }
             return new EmailDetail
             {
                 SrNo = ctrSno++,
-                EmailId = pf,
+                EmailId = value,
                 SourceFile = Path.GetFileName(CurrentFilePath) + el,
                 SourcePath = CurrentFilePath,
                 Domain = "",
